@@ -28,14 +28,14 @@ namespace Alnodor.Scorm2CC
             this.xmlUtils = new XmlUtils();
         }
 
-        public bool ContainsImsManifest(DirectoryInfo scormPackageDirectory)
+        public bool ContainsImsManifest(DirectoryInfo scormPackageDirectory, IObserver observer)
         {
             FileInfo inputFile = ioUtils.CombineDirectoryNameAndFileName(scormPackageDirectory, "imsmanifest.xml");
 
             return inputFile.Exists;
         }
 
-        public void TransformImsManifest(DirectoryInfo scormPackageDirectory, DirectoryInfo commonCartridgeDirectory, FileInfo xslFileForScorm1p2, FileInfo xslFileForScorm2004)
+        public void TransformImsManifest(DirectoryInfo scormPackageDirectory, DirectoryInfo commonCartridgeDirectory, FileInfo xslFileForScorm1p2, FileInfo xslFileForScorm2004, IObserver observer)
         {
             if (!xslFileForScorm1p2.Exists)
             {
@@ -60,7 +60,7 @@ namespace Alnodor.Scorm2CC
 
             // Determine the SCORM Version and then transform manifest appropriately
             ScormVersion scormVersion = scormUtils.GetScormVersion(rootElement);
-            if (scormVersion == ScormVersion.Version1p2)
+            if (scormVersion == ScormVersion.scorm1p2)
             {
                 xsltTransformer.Transform(inputFile, xslFileForScorm1p2, outputFile);
             }
@@ -73,7 +73,8 @@ namespace Alnodor.Scorm2CC
 
         public void WrapAndCopyResourceFiles(DirectoryInfo scormPackageDirectory, 
                                             DirectoryInfo commonCartridgeDirectory,
-                                            DirectoryInfo scorm2ccResourceDirectory)
+                                            DirectoryInfo scorm2ccResourceDirectory,
+                                            IObserver observer)
         {
             // Check that the outbound Directory exists if not create it
             if (! commonCartridgeDirectory.Exists)
@@ -126,7 +127,7 @@ namespace Alnodor.Scorm2CC
                 {
                     // Check the version of scorm we need to wrap the content in the correct wrapper
                     FileInfo wrapperFile = null;
-                    if (scormVersion == ScormVersion.Version1p2)
+                    if (scormVersion == ScormVersion.scorm1p2)
 	                {
                         wrapperFile = ioUtils.CombineDirectoryNameAndFileName(scorm2ccResourceDirectory, "wrapper_1p2.html");
 	                }

@@ -8,7 +8,7 @@ namespace Alnodor.Scorm2CC
     /// <summary>
     /// Receives conversion progress, e.g. for a window showing a progress bar.
     /// </summary>
-    public interface IObserver {
+    public interface IObserver : Alnodor.Util.IObserver {
 
 		/// <summary>
 		/// Progress is a percentage; status is a short message.

@@ -101,7 +101,7 @@ namespace Alnodor.Scorm2CC
                 = scormUtils.GetScormVersion(manifestElement);
 
             // Every version other than 1.2 is transformed with the 2004 stylesheet.
-            if (scoVersion == ScormVersion.ScormV1p2)
+            if (scoVersion == ScormVersion.scorm1p2)
             {
                 xsltTransformer.Transform(scormManifest, xslFileForScorm1p2,
                     ccManifest);
@@ -156,7 +156,7 @@ namespace Alnodor.Scorm2CC
                 scorm2ccResourceDirectory, "wrapper_2004.html");
 
             // The 2004 wrapper is the default; only 1.2 packages get the 1.2 wrapper.
-            if (scoVersion == ScormVersion.ScormV1p2)
+            if (scoVersion == ScormVersion.scorm1p2)
             {
                 wrapper = ioUtils.CombineDirectoryNameAndFileName(
                     scorm2ccResourceDirectory, "wrapper_1p2.html");

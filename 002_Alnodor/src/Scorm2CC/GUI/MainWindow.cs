@@ -14,7 +14,6 @@ using log4net.Core;
 using log4net.Appender;
 using log4net.Repository.Hierarchy;
 
-using Alnodor.Scorm2CC.Services;
 using Alnodor.Util;
 using System.Net;
 
@@ -905,17 +904,17 @@ namespace Alnodor.Scorm2CC.GUI
 			// 
 			// MainWindow
 			// 
-			this.inputIconBox.Image = System.Drawing.Image.FromFile(@".\Resources\folder_out.png");
-			this.outputIconBox.Image = System.Drawing.Image.FromFile(@".\Resources\folder_into.png");
-			this.conversionIconBox.Image = System.Drawing.Image.FromFile(@".\Resources\folder_gear.png");
-			this.importToolStripMenuItem.Image = System.Drawing.Image.FromFile(@".\Resources\folder_out_16.png");
-			this.exportToolStripMenuItem.Image = System.Drawing.Image.FromFile(@".\Resources\folder_into_16.png");
-			this.showLogFileToolStripMenuItem.Image = System.Drawing.Image.FromFile(@".\Resources\document_text_16.png");
-			this.checkForUpdatesToolStripMenuItem.Image = System.Drawing.Image.FromFile(@".\Resources\import_16.png");
+			this.inputIconBox.Image = System.Drawing.Image.FromFile(@"./Resources/folder_out.png");
+			this.outputIconBox.Image = System.Drawing.Image.FromFile(@"./Resources/folder_into.png");
+			this.conversionIconBox.Image = System.Drawing.Image.FromFile(@"./Resources/folder_gear.png");
+			this.importToolStripMenuItem.Image = System.Drawing.Image.FromFile(@"./Resources/folder_out_16.png");
+			this.exportToolStripMenuItem.Image = System.Drawing.Image.FromFile(@"./Resources/folder_into_16.png");
+			this.showLogFileToolStripMenuItem.Image = System.Drawing.Image.FromFile(@"./Resources/document_text_16.png");
+			this.checkForUpdatesToolStripMenuItem.Image = System.Drawing.Image.FromFile(@"./Resources/import_16.png");
 
-			this.logFileButton.Image = System.Drawing.Image.FromFile(@".\Resources\document_text_16.png");
-			this.checkUpdatesButton.Image = System.Drawing.Image.FromFile(@".\Resources\import_16.png");
-			this.ccAllianceLogo.Image = System.Drawing.Image.FromFile(@".\Resources\cca_64.png");
+			this.logFileButton.Image = System.Drawing.Image.FromFile(@"./Resources/document_text_16.png");
+			this.checkUpdatesButton.Image = System.Drawing.Image.FromFile(@"./Resources/import_16.png");
+			this.ccAllianceLogo.Image = System.Drawing.Image.FromFile(@"./Resources/cca_64.png");
 
 			resources.ApplyResources(this, "$this");
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
