@@ -8,7 +8,8 @@ namespace Alnodor.Scorm2CC
 {
 	/// <summary>
 	/// With no arguments the window opens. Otherwise "?", "help", "about" or "quit" end the run
-	/// early, and a ui value of "console" runs without a window.
+	/// early, and /gui:console runs without a window; without /gui: the window opens on the
+	/// given folders.
 	/// </summary>
 	public class Program
 	{
@@ -53,7 +54,7 @@ namespace Alnodor.Scorm2CC
 				string stringInputDirectory = utils["in"];
 				string stringOutputDirectory = utils["out"];
 				string xslPath = utils["xsl"];
-				string ui = utils["ui"];
+				string ui = utils["gui"] ?? ConsoleSupport.UI_TYPE_GUI;
 
 				DirectoryInfo input = defaults.Input;
 				if(!(string.IsNullOrEmpty(stringInputDirectory))) input = new DirectoryInfo(stringInputDirectory);
@@ -75,7 +76,6 @@ namespace Alnodor.Scorm2CC
 
 
 				System.Console.WriteLine(ui);
-				// Throws when no ui argument is given, since ui is then null.
 				System.Console.WriteLine(ui + " " + ui.Equals("console") );
 				if(ui.Equals("console"))
 				{

@@ -302,7 +302,7 @@ namespace Alnodor.Scorm2CC
 				// A null list and an empty list are both rejected here.
 				if (inputFiles == null || inputFiles.Length == 0 )
 				{
-					throw new System.NullReferenceException(String.Format("Input files not defined: {0}", inputFiles));	
+					throw new System.NullReferenceException(String.Format("Input files not defined: {0}", (object)inputFiles));	
 				}
 				foreach(FileInfo fi in inputFiles)
 				{

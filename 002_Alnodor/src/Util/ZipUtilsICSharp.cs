@@ -6,8 +6,8 @@ using ICSharpCode.SharpZipLib.Zip;
 namespace Alnodor.Util
 {
 	/// <summary>
-	/// Zip helper built on SharpZipLib; entry names are relative to the parent of the input
-	/// directory, so the input folder's own name is the top level in the archive.
+	/// Zip helper built on SharpZipLib; entry names are relative to the input directory, so its
+	/// files lie at the archive's root.
 	/// </summary>
 	public sealed class ZipUtilsICSharp : IZipUtils
 	{
@@ -18,10 +18,10 @@ namespace Alnodor.Util
 
 			ArrayList fileNames = GenerateFileList(inputDirectoryPath); //generate file list
 
-			// Length of the parent path plus one separator, cut from each full path. For
-			// C:\work\pkg\a.htm the parent is C:\work, 8 characters are removed, and the entry
-			// name is pkg\a.htm.
-			int sourcePathLength = System.IO.Directory.GetParent(inputDirectoryPath).ToString().Length + 1;
+			// Length of the input path plus one separator, cut from each full path. For
+			// C:\work\pkg\a.htm the input is C:\work\pkg, 12 characters are removed, and the
+			// entry name is a.htm.
+			int sourcePathLength = inputDirectoryPath.Length + 1;
 			FileStream sourceFileStream = null;
 			ZipEntry zipEntry = null;
 			byte[] zipBuffer;

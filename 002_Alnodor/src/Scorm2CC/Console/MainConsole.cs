@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.ComponentModel;
 using System.IO;
+using System.Threading;
 using log4net;
 
 namespace Alnodor.Scorm2CC.Console
@@ -16,6 +17,11 @@ namespace Alnodor.Scorm2CC.Console
 	{
 		private static ILog log;
 		private static Scorm2ccConverter converter;
+		/// <summary>
+		/// Set when the conversion has ended, so that Program can return only then.
+		/// </summary>
+		private static ManualResetEvent conversionEnded = new ManualResetEvent(false);
+		private static bool conversionStarted;
 
 		public static void Program (DirectoryInfo input, DirectoryInfo output, FileInfo xslFileForScorm1p2, FileInfo xslFileForScorm2004) 
 		{
@@ -32,8 +38,8 @@ namespace Alnodor.Scorm2CC.Console
 			// and an empty folder yields an empty array.
 			FileInfo[] packages = input.GetFiles("*.zip");
 
-			// The conversion runs on a background thread, so Program returns as soon as
-			// RunWorkerAsync is called and the converter events fire on that thread.
+			// The conversion runs on a background thread and the converter events fire on that
+			// thread; Program waits until the conversion has ended.
 			BackgroundWorker bgw = new BackgroundWorker();
 			bgw.DoWork += new DoWorkEventHandler(DoWork);
 
@@ -51,6 +57,7 @@ namespace Alnodor.Scorm2CC.Console
 			// Must come last: DoWork reads the static converter, which has to be fully set up
 			// first.
 			bgw.RunWorkerAsync();
+			conversionEnded.WaitOne();
 		}
 
 		/// <summary>
@@ -64,18 +71,22 @@ namespace Alnodor.Scorm2CC.Console
 
 		private static void Monitor_ConversionStart (object sender, ConversionStartEventArgs e)
 		{
+			conversionStarted = true;
 			System.Console.WriteLine("SCORM 2 CC conversion running...");
 		}
 
 		private static void Monitor_ConversionComplete (object sender, ConversionCompleteEventArgs e)
 		{
 			System.Console.WriteLine("SCORM 2 CC conversion completed.");
+			conversionEnded.Set();
 		}
 
 		private static void Monitor_ConversionError (object sender, ConversionErrorEventArgs e)
 		{
 			System.Console.WriteLine("SCORM 2 CC conversion error: " + e.Exception.Message);
 			log.Error(e.Exception.Message, e.Exception);
+			// StartConversion's own checks raise no ConversionComplete: the run ends here.
+			if (!conversionStarted) conversionEnded.Set();
 		}
 
 		/// <summary>
