@@ -73,7 +73,7 @@ namespace Alnodor.Scorm2CC.GUI
 
 		private void okButton_Click(object sender, EventArgs e)
 		{
-			Hide();
+			Close();
 			// The dialog is disposed on OK, so each showing needs a new instance.
 			Dispose();
 		}

@@ -212,7 +212,7 @@ namespace Alnodor.Scorm2CC.GUI
 		{
 			if (progressDialog != null)
 			{
-				progressDialog.Hide();
+				progressDialog.Close();
 				progressDialog.Dispose();
 				progressDialog = null;
 			}
@@ -228,7 +228,7 @@ namespace Alnodor.Scorm2CC.GUI
 			MessageBox.Show(String.Format("An error has occured:\n\n{0}", e.Exception.Message), "Conversion Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			if (progressDialog != null)
 			{
-				progressDialog.Hide();
+				progressDialog.Close();
 				progressDialog.Dispose();
 				progressDialog = null;
 			}
@@ -433,16 +433,16 @@ namespace Alnodor.Scorm2CC.GUI
 			if (result == DialogResult.OK)
 			{
 				String folder = inputFolderBrowserDialog.SelectedPath;
-				this.input = new DirectoryInfo(folder);
-				FileInfo[] files  = input.GetFiles("*.zip");
+				FileInfo[] files  = new DirectoryInfo(folder).GetFiles("*.zip");
 				int count = files.Length;
 				// A folder with no .zip files is rejected with a message, and the grid keeps its
-				// previous rows.
+				// previous rows and folder.
 				if (count == 0)				
 				{
 					MessageBox.Show("The selected folder does not contain any .zip files.", "Empty Folder Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return;
 				}										
+				this.input = new DirectoryInfo(folder);
 				DataTable dataTable = CreateDataTable(input.GetFiles("*.zip"));		
 				DataView dataView = new DataView(dataTable);
 				dataGridView1.DataSource = dataView;
@@ -737,6 +737,7 @@ namespace Alnodor.Scorm2CC.GUI
 			// 
 			resources.ApplyResources(this.documentationToolStripMenuItem, "documentationToolStripMenuItem");
 			this.documentationToolStripMenuItem.Name = "documentationToolStripMenuItem";
+			this.documentationToolStripMenuItem.Click += new System.EventHandler(this.showWeclomeDailogMenuItem_Click);
 			// 
 			// aboutToolStripMenuItem
 			// 

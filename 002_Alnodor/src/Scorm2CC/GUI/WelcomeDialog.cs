@@ -21,7 +21,7 @@ namespace Alnodor.Scorm2CC.GUI
 
     private void okButton_Click(object sender, EventArgs e)
     {
-      this.Hide();
+      this.Close();
       // Afterwards the dialog and any check box taken from getShowOnStartUpCheckBox are disposed.
       this.Dispose();
     }
