@@ -44,12 +44,9 @@ namespace Alnodor.Tests
 			DirectoryInfo input = Packages.NewFolder();
 			Packages.Write1p2(input, "first.zip");
 			Packages.Write2004(input, "second.zip");
-			Scorm2ccDefaults defaults = new Scorm2ccDefaults();
-			using (MainWindow window = new MainWindow(input, Packages.NewFolder(), defaults.XslFileForScorm1p2, defaults.XslFileForScorm2004))
+			using (MainWindow window = WindowTests.ShowWindow(input, Packages.NewFolder()))
 			{
-				window.Show();
-				Application.DoEvents();
-				DataGridView grid = (DataGridView)window.Controls.Find("dataGridView1", true)[0];
+				DataGridView grid = WindowTests.Find<DataGridView>(window, "dataGridView1");
 				DataTable table = ((DataView)grid.DataSource).Table;
 				Assert.Equal(2, grid.Rows.Count);
 				DataRow[] ticked = table.Select("Convert = true", "Name");

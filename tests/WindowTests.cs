@@ -41,7 +41,7 @@ namespace Alnodor.Tests
 			AppDomain.CurrentDomain.SetData(name, value);
 		}
 
-		private static MainWindow ShowWindow(DirectoryInfo input, DirectoryInfo output)
+		internal static MainWindow ShowWindow(DirectoryInfo input, DirectoryInfo output)
 		{
 			Scorm2ccDefaults defaults = new Scorm2ccDefaults();
 			MainWindow window = new MainWindow(input, output, defaults.XslFileForScorm1p2, defaults.XslFileForScorm2004);
@@ -50,7 +50,7 @@ namespace Alnodor.Tests
 			return window;
 		}
 
-		private static T Find<T>(Control parent, string name) where T : Control
+		internal static T Find<T>(Control parent, string name) where T : Control
 		{
 			return (T)parent.Controls.Find(name, true)[0];
 		}

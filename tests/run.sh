@@ -7,7 +7,7 @@ runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.conso
 export MONO_IOMAP=all TEMP=${TEMP:-/tmp}
 cd bin/Debug/net48
 set +e
-timeout 1800 xvfb-run -a -s "-screen 0 1024x768x24" mono "$runner" Alnodor.Tests.dll -noshadow -parallel none | tee /tmp/xunit.out
+timeout 1800 xvfb-run -a -s "-screen 0 1024x768x24" mono "$runner" Alnodor.Tests.dll -noshadow | tee /tmp/xunit.out
 rc=${PIPESTATUS[0]}
 awk -F'[:,] *' '/Total: /{print "tests: " $2-$4-$6-$8 " passed, " $4+$6 " failed"}' /tmp/xunit.out | tail -1
 exit $rc
