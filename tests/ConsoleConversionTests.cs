@@ -71,6 +71,27 @@ namespace Alnodor.Tests
 			}
 		}
 
+		/// <summary>
+		/// Two SCOs whose launch files share a name in different folders each keep a wrapper of their own.
+		/// </summary>
+		private static void WriteTwoScos(DirectoryInfo input)
+		{
+			Packages.Write(input, "twoscos.zip", Packages.Manifest1p2.Replace("adlcp:scormtype='asset' href='notes.html'><file href='notes.html'/>",
+				"adlcp:scormtype='sco' href='notes/page.html'><file href='notes/page.html'/>"), "lesson/page.html", "lesson/style.css", "notes/page.html");
+		}
+
+		private static void AssertTwoScosKeepTheirWrappers(DirectoryInfo output)
+		{
+			using (ZipArchive archive = ZipFile.OpenRead(Path.Combine(output.FullName, "twoscos.zip")))
+			{
+				foreach (string sco in new[] { "lesson/page.html", "notes/page.html" })
+				{
+					XmlDocument page = ReadEntry(archive, "sco_wrapper_" + Path.ChangeExtension(sco, null).Replace('/', '_') + ".html");
+					Assert.StartsWith(sco, ((XmlElement)page.GetElementsByTagName("frame")[0]).GetAttribute("src"));
+				}
+			}
+		}
+
 		[Fact]
 		public void ConvertsScorm1p2And2004PackagesAndSkipsOneWithoutManifest()
 		{
@@ -79,15 +100,17 @@ namespace Alnodor.Tests
 			Packages.Write1p2(input, "course12.zip");
 			Packages.Write2004(input, "course2004.zip");
 			Packages.Write(input, "nomanifest.zip", null, "page.html");
+			WriteTwoScos(input);
 
 			string log = RunConsole("/in:" + input.FullName, "/out:" + output.FullName);
 
 			Assert.Contains("SCORM 2 CC conversion completed.", log);
-			AssertCartridge(new FileInfo(Path.Combine(output.FullName, "course12.zip")), "course12", "sco_wrapper_page.html",
+			AssertTwoScosKeepTheirWrappers(output);
+			AssertCartridge(new FileInfo(Path.Combine(output.FullName, "course12.zip")), "course12", "sco_wrapper_lesson_page.html",
 				"lesson/page.html?mode=review", "API", "lesson/page.html", "lesson/style.css", "notes.html");
 			AssertCartridge(new FileInfo(Path.Combine(output.FullName, "course2004.zip")), "course2004", "sco_wrapper_unit.html",
 				"unit.html", "API_1484_11", "unit.html");
-			Assert.Equal(new[] { "course12", "course12.zip", "course2004", "course2004.zip" },
+			Assert.Equal(new[] { "course12", "course12.zip", "course2004", "course2004.zip", "twoscos", "twoscos.zip" },
 				output.GetFileSystemInfos().Select(f => f.Name).OrderBy(n => n, StringComparer.Ordinal).ToArray());
 		}
 
@@ -103,12 +126,19 @@ namespace Alnodor.Tests
 			DirectoryInfo input = Packages.NewFolder();
 			DirectoryInfo output = Packages.NewFolder();
 			Packages.Write1p2(input, "course12.zip");
+			WriteTwoScos(input);
 
 			string log = RunConsole(copy.FullName, Packages.NewFolder(), "/in:" + input.FullName, "/out:" + output.FullName);
 
 			Assert.Contains("IPackageConverter implementation class name: Alnodor.Scorm2CC.Converter1p1p4", log);
-			AssertCartridge(new FileInfo(Path.Combine(output.FullName, "course12.zip")), "course12", "sco_wrapper_page.html",
+			AssertCartridge(new FileInfo(Path.Combine(output.FullName, "course12.zip")), "course12", "sco_wrapper_lesson_page.html",
 				"lesson/page.html?mode=review", "API", "lesson/style.css", "notes.html");
+			AssertTwoScosKeepTheirWrappers(output);
+
+			DirectoryInfo leaving = Packages.NewFolder();
+			Packages.Write(leaving, "leaving.zip", Packages.Manifest1p2.Replace("href='notes.html'>", "href='../notes.html'>"), "lesson/page.html", "lesson/style.css", "notes.html");
+			Assert.Contains("SCORM 2 CC conversion error: Resource file is outside the package directory: ../notes.html",
+				RunConsole(copy.FullName, Packages.NewFolder(), "/in:" + leaving.FullName, "/out:" + Packages.NewFolder().FullName));
 		}
 
 		[Fact]

@@ -44,6 +44,17 @@ namespace Alnodor.Tests
 			DirectoryInfo input = Packages.NewFolder();
 			Packages.Write1p2(input, "first.zip");
 			Packages.Write2004(input, "second.zip");
+			string folder = Environment.CurrentDirectory;
+			// Started from another folder, the window still finds its images beside the program.
+			Environment.CurrentDirectory = Packages.NewFolder().FullName;
+			try
+			{
+				WindowTests.ShowWindow(input, Packages.NewFolder()).Dispose();
+			}
+			finally
+			{
+				Environment.CurrentDirectory = folder;
+			}
 			using (MainWindow window = WindowTests.ShowWindow(input, Packages.NewFolder()))
 			{
 				DataGridView grid = WindowTests.Find<DataGridView>(window, "dataGridView1");

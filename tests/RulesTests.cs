@@ -1,5 +1,8 @@
+using System.Collections.Concurrent;
 using System.IO;
+using System.Threading;
 using System.Xml;
+using Alnodor.Scorm2CC;
 using Alnodor.Util;
 using Xunit;
 
@@ -44,6 +47,31 @@ namespace Alnodor.Tests
 			ConsoleUtils utils = new ConsoleUtils(new[] { "-param1", "value1", "--param2", "/param3:\"Test-:-work\"", "/param4=happy", "/in:c:/documents/scorm" });
 			Assert.Equal(new[] { "value1", "true", "Test-:-work", "happy", "c:/documents/scorm", null },
 				new[] { utils["param1"], utils["PARAM2"], utils["param3"], utils["param4"], utils["in"], utils["out"] });
+
+			// Values after a space that look like names: a drive-letter path, a rooted path, a negative number.
+			utils = new ConsoleUtils(new[] { "-in", "C:\\scorm", "/out", "/tmp/cc", "-level", "-5", "/gui", "/xsl:a.xslt" });
+			Assert.Equal(new[] { "C:\\scorm", "/tmp/cc", "-5", "true", "a.xslt" },
+				new[] { utils["in"], utils["out"], utils["level"], utils["gui"], utils["xsl"] });
+		}
+
+		[Fact]
+		public void ASecondStartWhileAConversionRunsIsRefusedAndKeepsTheSettings()
+		{
+			FileInfo zip = Packages.Write(Packages.NewFolder(), "nomanifest.zip", null, "page.html");
+			FileInfo xsl = new FileInfo(Path.Combine(Path.GetDirectoryName(typeof(Scorm2ccConverter).Assembly.Location), "scorm2cc/scorm1.2cc.xslt"));
+			DirectoryInfo output = Packages.NewFolder();
+			Scorm2ccConverter converter = new Scorm2ccConverter();
+			ConcurrentQueue<string> errors = new ConcurrentQueue<string>();
+			ManualResetEvent complete = new ManualResetEvent(false);
+			converter.ConversionError += (sender, e) => errors.Enqueue(e.Exception.Message);
+			converter.ConversionComplete += (sender, e) => complete.Set();
+
+			converter.StartConversion(new[] { zip }, output, xsl, xsl);
+			converter.StartConversion(new[] { zip }, Packages.NewFolder(), xsl, xsl);
+
+			Assert.True(complete.WaitOne(60000));
+			Assert.Same(output, converter.Output);
+			Assert.Equal(new[] { "Attempt to call 'StartConversion' Failed - Status is not 'Stopped'" }, errors.ToArray());
 		}
 
 		[Fact]

@@ -107,8 +107,8 @@ namespace Alnodor.Scorm2CC
                 string fileFullNameWithoutParams = ioUtils.RemoveUrlParameterString(hrefToFile);
 
                 // Get a file object for the source resource
-                FileInfo hrefFile = ioUtils.CombineDirectoryNameAndFileName(scormPackageDirectory, fileFullNameWithoutParams);
-                FileInfo newHrefFile = ioUtils.CombineDirectoryNameAndFileName(commonCartridgeDirectory, fileFullNameWithoutParams);
+                FileInfo hrefFile = this.CombineWithinDirectory(scormPackageDirectory, fileFullNameWithoutParams);
+                FileInfo newHrefFile = this.CombineWithinDirectory(commonCartridgeDirectory, fileFullNameWithoutParams);
 
                     // Make directories that maybe need to be created.
 	                ioUtils.MakeDirectoriesInPath(newHrefFile);
@@ -146,7 +146,7 @@ namespace Alnodor.Scorm2CC
                     bodyFrame.SetSrc(hrefToFile);
                     
                     // Write the modified frame
-                    resourceNewHref ="sco_wrapper_" + ioUtils.GetFileNameWithoutExtension(hrefFile) + ".html";
+                    resourceNewHref ="sco_wrapper_" + Path.ChangeExtension(fileFullNameWithoutParams, null).Replace('/', '_') + ".html";
                     newHrefFile = ioUtils.CombineDirectoryNameAndFileName(commonCartridgeDirectory, resourceNewHref);
                     wrapper.Serialize(newHrefFile);
                         
@@ -185,7 +185,7 @@ namespace Alnodor.Scorm2CC
 		                string fileHref =  xmlUtils.GetAttributeValue(fileElements[j], "href");
 
                         // Check to see if this file is the same as the master resource file
-                        if (fileHref.IndexOf(fileFullNameWithoutParams) != -1 && resourceScormType  == ScormType.sco)
+                        if (ioUtils.RemoveUrlParameterString(fileHref) == fileFullNameWithoutParams && resourceScormType  == ScormType.sco)
                         {
                             xmlUtils.SetAttributeValue(fileElements[j], "href", resourceNewHref);
                         }
@@ -194,8 +194,8 @@ namespace Alnodor.Scorm2CC
 		                fileHref = ioUtils.RemoveUrlParameterString(fileHref);
 
 		                // Get a file object for the source resource
-		                hrefFile = ioUtils.CombineDirectoryNameAndFileName(scormPackageDirectory, fileHref);
-	                    newHrefFile = ioUtils.CombineDirectoryNameAndFileName(commonCartridgeDirectory, fileHref);
+		                hrefFile = this.CombineWithinDirectory(scormPackageDirectory, fileHref);
+	                    newHrefFile = this.CombineWithinDirectory(commonCartridgeDirectory, fileHref);
 
 		                // Make directories that maybe need to be created.
 		                ioUtils.MakeDirectoriesInPath(newHrefFile);
@@ -213,6 +213,18 @@ namespace Alnodor.Scorm2CC
         private ScormVersion GetScormVersion(XmlElement manifest)
         {
             return scormUtils.GetScormVersion(manifest);
+        }
+
+        // Rejects names such as "../x" that resolve outside the directory.
+        private FileInfo CombineWithinDirectory(DirectoryInfo directory, string fileName)
+        {
+            FileInfo file = ioUtils.CombineDirectoryNameAndFileName(directory, fileName);
+            string basePath = directory.FullName.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            if (!file.FullName.StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
+            {
+                throw new Scorm2CCException("Resource file is outside the package directory: " + fileName);
+            }
+            return file;
         }
 
         private string RemoveUrlParameterString(string url)

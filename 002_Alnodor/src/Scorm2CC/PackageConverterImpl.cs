@@ -232,8 +232,10 @@ namespace Alnodor.Scorm2CC
                         // The frame keeps the original href, query string included, so the SCO
                         // receives its launch parameters.
                         scoFrame.SetSrc(hrefValue);
+                        // Named from the launch file's path, so SCOs whose launch files share a
+                        // name in different folders get wrappers of their own.
                         wrappedScoFileName = "sco_wrapper_" +
-                            ioUtils.GetFileNameWithoutExtension(scoFile) +
+                            Path.ChangeExtension(filename, null).Replace('/', '_') +
                             ".html";
 
                         wrappedScoFile = ioUtils.CombineDirectoryNameAndFileName(

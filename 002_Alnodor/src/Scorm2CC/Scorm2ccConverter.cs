@@ -259,18 +259,21 @@ namespace Alnodor.Scorm2CC
 			
 		#region Methods
 		/// <summary>
-		/// Assigns the fields directly, without the setters' status check. The parameterless
-		/// overload then does the status check.
+		/// Assigns the fields only while no conversion runs, so a running batch keeps its settings.
+		/// The parameterless overload then does the status check and reports a refused start.
 		/// </summary>
 		public void StartConversion(FileInfo[] inputFiles, DirectoryInfo output,
 				FileInfo xslFileForScorm1p2, FileInfo xslFileForScorm2004)
 		{
 			try
 			{
-				this.inputFiles = inputFiles;
-				this.output = output;
-				this.xslFileForScorm1p2 = xslFileForScorm1p2;
-				this.xslFileForScorm2004 = xslFileForScorm2004;
+				if (conversionStatus == Scorm2ccStatus.Stopped)
+				{
+					this.inputFiles = inputFiles;
+					this.output = output;
+					this.xslFileForScorm1p2 = xslFileForScorm1p2;
+					this.xslFileForScorm2004 = xslFileForScorm2004;
+				}
 				StartConversion();
 			}
 			catch
@@ -336,8 +339,10 @@ namespace Alnodor.Scorm2CC
 				{
 					throw new IOException(String.Format("SCORM 2004 XSLT file not found: {0}", xslFileForScorm2004.FullName));
 				}
-				// From here on, every event is raised on a thread-pool thread, which is why the
-				// handlers marshal through ISynchronizeInvoke.
+				// Started before the work is queued, so a second call made before the worker runs
+				// is refused. From here on, every event is raised on a thread-pool thread, which is
+				// why the handlers marshal through ISynchronizeInvoke.
+				conversionStatus = Scorm2ccStatus.Started;
 				ThreadPool.QueueUserWorkItem(new WaitCallback(DoWork));
 
 			}
@@ -358,7 +363,7 @@ namespace Alnodor.Scorm2CC
 		}
 		
 		/// <summary>
-		/// Status becomes Started only here, on the worker thread. The finally block always resets
+		/// Status is Started from StartConversion on. The finally block always resets
 		/// it to Stopped and raises ConversionComplete, whether the run succeeds, fails or returns
 		/// early.
 		/// </summary>
@@ -458,7 +463,8 @@ namespace Alnodor.Scorm2CC
 						OnConversionLog(new ConversionLogEventArgs(Level.Debug,
 							String.Format("Package {0} does not contain an imsmanifest.xml file, skipping.", fi.Name), null));
 						ioUtils.CombineParentAndChildDirectoryNames(packageTarget, fi.Name);
-						// Skips the zip step and the deletion of the temp folder for this package.
+						if (Directory.Exists(scorm2ccAssets.FullName)) Directory.Delete(scorm2ccAssets.FullName, true);
+						// Skips the zip step for this package.
 						continue;
 					}
 

@@ -211,9 +211,9 @@ namespace Alnodor.Scorm2CC
 		}
 
 		/// <summary>
-		/// These fields are assigned directly, bypassing the property setters. The status check
-		/// happens inside StartConversion(). Passing null for output, either XSLT file or logLevel
-		/// selects the defaults chosen there.
+		/// These fields are assigned only while no conversion runs, so a running one keeps its
+		/// settings; StartConversion() then refuses the start. Passing null for output, either XSLT
+		/// file or logLevel selects the defaults chosen there.
 		/// </summary>
 		public void StartConversion(DirectoryInfo input,
 									DirectoryInfo output,
@@ -222,11 +222,13 @@ namespace Alnodor.Scorm2CC
 									string logLevel)
 		{
 			try {
-				this.input = input;
-				this.output = output;
-				this.xslFileForScorm1p2 = xslFileForScorm1p2;
-				this.xslFileForScorm2004 = xslFileForScorm2004;
-				this.logLevel = logLevel;
+				if (conversionStatus == Scorm2ccStatus.Stopped) {
+					this.input = input;
+					this.output = output;
+					this.xslFileForScorm1p2 = xslFileForScorm1p2;
+					this.xslFileForScorm2004 = xslFileForScorm2004;
+					this.logLevel = logLevel;
+				}
 
 				StartConversion();
 			} catch {
@@ -281,7 +283,9 @@ namespace Alnodor.Scorm2CC
 				}
 
 				// Validation errors above are thrown to the caller. Anything that fails after this
-				// point is reported only through ConversionError on the worker thread.
+				// point is reported only through ConversionError on the worker thread. Started is
+				// set before the work is queued, so a second call made meanwhile is refused.
+				conversionStatus = Scorm2ccStatus.Started;
 				System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(DoWork));
 
 			} catch {
@@ -291,8 +295,7 @@ namespace Alnodor.Scorm2CC
 		
 		private void DoWork(object StateInfo)
 		{
-			// The status is set here rather than in StartConversion, so it only becomes Started
-			// once the worker actually runs.
+			// Already Started by StartConversion.
 			conversionStatus = Scorm2ccStatus.Started;
 			OnConversionStart(new ConversionStartEventArgs());
 			
@@ -360,6 +363,7 @@ namespace Alnodor.Scorm2CC
 						                String.Format("Package {0} does not contain an imsmanifest.xml file, skipping.", package.Name),
 						                null));
 						ioUtils.CombineParentAndChildDirectoryNames(outputDirectory, package.Name);
+						if (Directory.Exists(unzipDirectory.FullName)) Directory.Delete(unzipDirectory.FullName, true);
 						// A package without imsmanifest.xml produces no output zip. It is logged
 						// only at Debug level.
 						continue;
@@ -379,8 +383,8 @@ namespace Alnodor.Scorm2CC
 					
 				}
 			} catch (Exception ex) {
+				// Reported only: a rethrow here would end the process from the thread-pool thread.
 				OnConversionError(new ConversionErrorEventArgs(ex));
-				throw;
 			} finally {
 					// The status returns to Stopped before ConversionComplete is raised, so
 					// completion handlers can change properties or start another run. This happens

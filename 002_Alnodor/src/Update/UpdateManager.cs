@@ -37,15 +37,17 @@ namespace Alnodor.Update
                 File.Delete(file);
 
                 string remoteVersion = strSigned;
-                string remoteVersionNoDots = strSigned.Replace(".", String.Empty);
+                // Compared part by part, so 1.0.0.10 is newer than 1.0.0.9; a line that is no
+                // version number throws FormatException.
+                Version remoteVersionNumber = new Version(strSigned);
 
                 Version version = Assembly.GetExecutingAssembly().GetName().Version;
                 // MinorRevision is the low 16 bits of Revision, so this string matches the remote
                 // format only when Revision stays below 65536.
                 string localVersion = String.Format("{0}.{1}.{2}.{3}", version.Major, version.Minor, version.Build, version.MinorRevision);
-                string localVersionNoDots = String.Format("{0}{1}{2}{3}", version.Major, version.Minor, version.Build, version.MinorRevision);
+                Version localVersionNumber = new Version(localVersion);
 
-                if(Convert.ToInt32(localVersionNoDots) < Convert.ToInt32(remoteVersionNoDots)){
+                if(localVersionNumber < remoteVersionNumber){
                     DialogResult dlgResult =
                         MessageBox.Show(String.Format("Upgrade from version {0} to {1} is now available! Upgrade now?", localVersion, remoteVersion),
                             "Upgrade available",

@@ -22,6 +22,10 @@ namespace Alnodor.Util
             // Strips one optional quote at each end of the value.
             Regex Remover	=	new Regex(	@"^['""]?(.*?)['""]?$",
 											RegexOptions.IgnoreCase | RegexOptions.Compiled);
+            // A drive-letter path, a negative number or a rooted path of two or more segments
+            // after a name is that name's value, not a new name.
+            Regex Value	=	new Regex(	@"^([A-Za-z]:[\\/]|-\d|/[^/:=]*/)",
+											RegexOptions.IgnoreCase | RegexOptions.Compiled);
  
             string	currentArg	=	null;
             string[] Parts;
@@ -35,7 +39,7 @@ namespace Alnodor.Util
                 // Trying to split the parameters, i.e.
 				// 1 -n, 2 param1, 3 value1
 
-                Parts = Spliter.Split(Arg,3);
+                Parts = (currentArg != null && Value.IsMatch(Arg)) ? new string[] { Arg } : Spliter.Split(Arg,3);
 
                 switch(Parts.Length)
                 {

@@ -15,12 +15,12 @@ namespace Alnodor.Util
 		// looking for the form ${__token__}
 		public string ReplaceParameter(String parameterizedString, String parameterValue )
 		{
-			// Only the first "${" and the first "}" are used, e.g. ("a${x}b", "V") gives "aVb".
+			// Only the first "${" and the first "}" after it are used, e.g. ("a${x}b", "V") gives "aVb".
 			// Without "${", IndexOf returns -1 and Substring throws.
 			int startToken = parameterizedString.IndexOf("${");
 			String firstPart = parameterizedString.Substring(0, startToken);
 							
-			int endToken = parameterizedString.IndexOf("}");
+			int endToken = parameterizedString.IndexOf("}", startToken);
 			endToken ++;
 			String lastPart = parameterizedString.Substring(endToken, parameterizedString.Length - endToken);
 			
@@ -209,9 +209,9 @@ namespace Alnodor.Util
         // finds the 'add' element whose key attribute equals the key
         private static XmlElement findSettingElement(XmlNode node, string key)
         {
-            // The XPath starts with //, so it matches add elements anywhere in the document, not
-            // only under the given node. The first case-sensitive key match is returned.
-            foreach (XmlNode candidate in node.SelectNodes("//add"))
+            // Only the add elements directly under the given node are searched. The first
+            // case-sensitive key match is returned.
+            foreach (XmlNode candidate in node.SelectNodes("add"))
             {
                 XmlElement candidateElement = candidate as XmlElement;
                 if (candidateElement != null && candidateElement.GetAttribute("key") == key)

@@ -111,7 +111,7 @@ namespace Alnodor.Util
                 }
 
                 // Create the file if needed
-                if (fName != String.Empty && theEntry.Name.IndexOf(".ini") < 0)
+                if (fName != String.Empty && !theEntry.Name.EndsWith(".ini"))
                 {
                     // Build the filename counting for directory spaces
                     string fullNameWithSpaceFix = directoryName + @"\" + theEntry.Name; 

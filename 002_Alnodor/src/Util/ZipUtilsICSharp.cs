@@ -81,13 +81,13 @@ namespace Alnodor.Util
 			string temporaryDirectoryPath = string.Empty;
 			ZipEntry zipEntry;
 			// Entries are written under the output directory only; directory entries, whose file
-			// name is empty, and any name containing ".ini" are skipped.
+			// name is empty, and names ending in ".ini" are skipped.
 			while( (zipEntry = zipInputStream.GetNextEntry()) != null)
 			{
 				string directoryPath = outputDirectoryPath;
 				string fileName = Path.GetFileName(zipEntry.Name);
 				if(directoryPath != "") Directory.CreateDirectory(directoryPath);
-                if(fileName!=String.Empty && zipEntry.Name.IndexOf(".ini")<0)
+                if(fileName!=String.Empty && !zipEntry.Name.EndsWith(".ini"))
 				{
 					string fullPath = directoryPath+"\\"+zipEntry.Name;
 					// Drops a space that follows a backslash in the joined path.

@@ -14,16 +14,16 @@ namespace Alnodor.Util
 	{
 		public void ZipFiles(IObserver observer, System.IO.DirectoryInfo inputDirectory, System.IO.FileInfo zipFile, string password, int compressionLevel)
 		{
-			// Any failure while zipping is swallowed, so the caller gets no error and the zip may
-			// be partial.
+			// A failure while zipping reaches the caller; the zip is closed either way.
+			ZipOutputStream zipOutputStream = null;
 			try
 			{
-				ZipOutputStream zipOutputStream= new ZipOutputStream(new FileOutputStream(zipFile.FullName)); 
+				zipOutputStream= new ZipOutputStream(new FileOutputStream(zipFile.FullName)); 
 				ZipDirectory(observer, inputDirectory.FullName, zipOutputStream, "");
-				zipOutputStream.close();
 			}
-			catch(Exception)
+			finally
 			{
+				if(zipOutputStream!=null) zipOutputStream.close();
 			}
 		}
 

@@ -29,8 +29,8 @@ namespace Alnodor.Xhtml
 		{
 			document = new XmlDocument();
 			document.Load(xhtmlFile.FullName);
-			// Throws when the namespace equals the XHTML one, so a matching namespace is rejected.
-			if(document.NamespaceURI.Equals("http://www.w3.org/1999/xhtml")) throw new System.ArgumentException("Namespace is not http://www.w3.org/1999/xhtml : "+document.NamespaceURI);
+			// The root element must be in the XHTML namespace.
+			if(!document.DocumentElement.NamespaceURI.Equals("http://www.w3.org/1999/xhtml")) throw new System.ArgumentException("Namespace is not http://www.w3.org/1999/xhtml : "+document.DocumentElement.NamespaceURI);
 			html = new Html(document.DocumentElement);     
 		}
 

@@ -51,11 +51,11 @@ namespace Alnodor.Xml
 		public object DeserializeFromFile(Type type, FileInfo file, string defaultNameSpace) 
 		{
 			XmlSerializer serializer = new XmlSerializer(type, defaultNameSpace);
-			// The stream is not closed if Deserialize throws.
-			FileStream fileStream = new FileStream(file.FullName, FileMode.Open);
-			object instance = serializer.Deserialize(fileStream);
-			fileStream.Close();
-			return instance;
+			// Opened for reading only, and closed even if Deserialize throws.
+			using (FileStream fileStream = new FileStream(file.FullName, FileMode.Open, FileAccess.Read))
+			{
+				return serializer.Deserialize(fileStream);
+			}
 		}
 	}
 }

@@ -247,10 +247,10 @@ namespace Alnodor.Scorm2CC.GUI
 			// 
 			// logos
 			// 
-			this.ccaPictureBox.Image = Image.FromFile("./Resources/cca_48.png");
-			this.scorm2ccPictureBox.Image = Image.FromFile("./Resources/codeplex_48.png");
-			this.alnodorPictureBox.Image = Image.FromFile("./Resources/alnodor_48.png");
-			this.synetorPictureBox.Image = Image.FromFile("./Resources/synetor_48.png");
+			this.ccaPictureBox.Image = Image.FromFile(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources/cca_48.png"));
+			this.scorm2ccPictureBox.Image = Image.FromFile(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources/codeplex_48.png"));
+			this.alnodorPictureBox.Image = Image.FromFile(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources/alnodor_48.png"));
+			this.synetorPictureBox.Image = Image.FromFile(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources/synetor_48.png"));
 			// 
 			// AboutDialog
 			// 

@@ -510,24 +510,28 @@ namespace Alnodor.Scorm2CC.GUI
 			if (File.Exists(tempFile))
 			{
 				TextReader reader = new StreamReader(tempFile);
-				// The version must be on the first line; an empty file gives null here, and the
-				// Replace below would then throw.
+				// The version must be on the first line; an empty file gives null here.
 				string remoteVersion = reader.ReadLine();
 				reader.Close();
 
 				File.Delete(tempFile);
 
 				string upgradeVersion = remoteVersion;
-				// The dotted form is kept only for the message shown to the user.
-				string upgradeVersionCode = remoteVersion.Replace(".", string.Empty);
+				// Compared part by part, so 1.0.0.10 is newer than 1.0.0.9.
+				System.Version upgradeVersionNumber;
+				if (!System.Version.TryParse(upgradeVersion, out upgradeVersionNumber))
+				{
+					MessageBox.Show(String.Format("Not a version number: {0}", upgradeVersion), "Check Updates Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					return;
+				}
 
 				Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
 				System.Version v = assembly.GetName().Version;
 				string localVersion = String.Format("{0}.{1}.{2}.{3}", v.Major, v.Minor, v.Build, v.MinorRevision);										
-				string localVersionCode = String.Format("{0}{1}{2}{3}", v.Major, v.Minor, v.Build, v.MinorRevision);										
+				System.Version localVersionNumber = new System.Version(localVersion);
 
 				// compare version numbers
-				if (Convert.ToInt32(localVersionCode) < Convert.ToInt32(upgradeVersionCode)) 
+				if (localVersionNumber < upgradeVersionNumber) 
 				{
 					// offer the upgrade dialog to the user					
 					DialogResult dialogResult = MessageBox.Show(String.Format("Upgrade from version {0} to {1} is now available. Upgrade now?", localVersion, upgradeVersion), "Upgrade available", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
@@ -905,17 +909,17 @@ namespace Alnodor.Scorm2CC.GUI
 			// 
 			// MainWindow
 			// 
-			this.inputIconBox.Image = System.Drawing.Image.FromFile(@"./Resources/folder_out.png");
-			this.outputIconBox.Image = System.Drawing.Image.FromFile(@"./Resources/folder_into.png");
-			this.conversionIconBox.Image = System.Drawing.Image.FromFile(@"./Resources/folder_gear.png");
-			this.importToolStripMenuItem.Image = System.Drawing.Image.FromFile(@"./Resources/folder_out_16.png");
-			this.exportToolStripMenuItem.Image = System.Drawing.Image.FromFile(@"./Resources/folder_into_16.png");
-			this.showLogFileToolStripMenuItem.Image = System.Drawing.Image.FromFile(@"./Resources/document_text_16.png");
-			this.checkForUpdatesToolStripMenuItem.Image = System.Drawing.Image.FromFile(@"./Resources/import_16.png");
+			this.inputIconBox.Image = System.Drawing.Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Resources/folder_out.png"));
+			this.outputIconBox.Image = System.Drawing.Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Resources/folder_into.png"));
+			this.conversionIconBox.Image = System.Drawing.Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Resources/folder_gear.png"));
+			this.importToolStripMenuItem.Image = System.Drawing.Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Resources/folder_out_16.png"));
+			this.exportToolStripMenuItem.Image = System.Drawing.Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Resources/folder_into_16.png"));
+			this.showLogFileToolStripMenuItem.Image = System.Drawing.Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Resources/document_text_16.png"));
+			this.checkForUpdatesToolStripMenuItem.Image = System.Drawing.Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Resources/import_16.png"));
 
-			this.logFileButton.Image = System.Drawing.Image.FromFile(@"./Resources/document_text_16.png");
-			this.checkUpdatesButton.Image = System.Drawing.Image.FromFile(@"./Resources/import_16.png");
-			this.ccAllianceLogo.Image = System.Drawing.Image.FromFile(@"./Resources/cca_64.png");
+			this.logFileButton.Image = System.Drawing.Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Resources/document_text_16.png"));
+			this.checkUpdatesButton.Image = System.Drawing.Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Resources/import_16.png"));
+			this.ccAllianceLogo.Image = System.Drawing.Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Resources/cca_64.png"));
 
 			resources.ApplyResources(this, "$this");
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
