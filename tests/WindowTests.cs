@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using System.Xml;
 using Alnodor.Scorm2CC;
@@ -80,6 +82,73 @@ namespace Alnodor.Tests
 					string zips = string.Join(" ", output.GetFiles("*.zip").Select(f => f.Name).OrderBy(n => n, StringComparer.Ordinal));
 					string status = ((StatusStrip)Find<Control>(window, "statusStrip1")).Items[1].Text;
 					Record(run, zips + (window.Enabled ? " enabled " : " disabled ") + status.Replace("SCORM 2 CC ", ""));
+				}
+				window.Close();
+			}
+		}
+
+		[Fact]
+		public void CheckForUpdatesComparesTheServedVersionPartByPart()
+		{
+			DirectoryInfo updates = Packages.NewFolder();
+			Directory.CreateDirectory(Path.Combine(updates.FullName, "scorm2cc"));
+			int port = new Random().Next(20000, 30000);
+			string stub = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/update_server.py");
+			using (Process server = Process.Start(new ProcessStartInfo("python3", stub + " " + updates.FullName + " " + port) { UseShellExecute = false }))
+			{
+				try
+				{
+					for (int tries = 0; tries < 50 && !Listening(port); tries++) System.Threading.Thread.Sleep(100);
+					Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+					Environment.SetEnvironmentVariable("S2CC_TEST_VERSION_FILE", Path.Combine(updates.FullName, "scorm2cc/version.inf"));
+					object[] results = RunInProgramDomain(CheckForUpdatesTwice, "1.0.1.0", "0.99.0.0");
+					Assert.Equal(new object[] { "Upgrade available", "No upgrade available" }, results);
+				}
+				finally
+				{
+					Environment.SetEnvironmentVariable("http_proxy", null);
+					server.Kill();
+				}
+			}
+		}
+
+		private static bool Listening(int port)
+		{
+			try
+			{
+				new TcpClient("127.0.0.1", port).Close();
+				return true;
+			}
+			catch (SocketException)
+			{
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// Serves each version in turn, presses the toolbar's update button and records the caption
+		/// of the message box that answers, then closes it with No.
+		/// </summary>
+		private static void CheckForUpdatesTwice()
+		{
+			using (MainWindow window = ShowWindow(Packages.NewFolder(), Packages.NewFolder()))
+			{
+				foreach (string version in new[] { "1.0.1.0", "0.99.0.0" })
+				{
+					File.WriteAllText(Environment.GetEnvironmentVariable("S2CC_TEST_VERSION_FILE"), version + "\n");
+					Timer timer = new Timer();
+					timer.Interval = 100;
+					timer.Tick += delegate
+					{
+						Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form != window);
+						if (box == null) return;
+						timer.Stop();
+						Record(version, box.Text);
+						box.DialogResult = DialogResult.No;
+					};
+					timer.Start();
+					((ToolStrip)Find<Control>(window, "toolStrip1")).Items["checkUpdatesButton"].PerformClick();
+					timer.Dispose();
 				}
 				window.Close();
 			}
