@@ -94,6 +94,7 @@ namespace Alnodor.Tests
 			Directory.CreateDirectory(Path.Combine(updates.FullName, "scorm2cc"));
 			int port = new Random().Next(20000, 30000);
 			string stub = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/update_server.py");
+			string proxy = Environment.GetEnvironmentVariable("http_proxy");
 			using (Process server = Process.Start(new ProcessStartInfo("python3", stub + " " + updates.FullName + " " + port) { UseShellExecute = false }))
 			{
 				try
@@ -106,7 +107,7 @@ namespace Alnodor.Tests
 				}
 				finally
 				{
-					Environment.SetEnvironmentVariable("http_proxy", null);
+					Environment.SetEnvironmentVariable("http_proxy", proxy);
 					server.Kill();
 				}
 			}
