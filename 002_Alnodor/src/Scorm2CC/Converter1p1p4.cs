@@ -107,8 +107,8 @@ namespace Alnodor.Scorm2CC
                 string fileFullNameWithoutParams = ioUtils.RemoveUrlParameterString(hrefToFile);
 
                 // Get a file object for the source resource
-                FileInfo hrefFile = this.CombineWithinDirectory(scormPackageDirectory, fileFullNameWithoutParams);
-                FileInfo newHrefFile = this.CombineWithinDirectory(commonCartridgeDirectory, fileFullNameWithoutParams);
+                FileInfo hrefFile = PackageConverterImpl.CombineWithinDirectory(scormPackageDirectory, fileFullNameWithoutParams);
+                FileInfo newHrefFile = PackageConverterImpl.CombineWithinDirectory(commonCartridgeDirectory, fileFullNameWithoutParams);
 
                     // Make directories that maybe need to be created.
 	                ioUtils.MakeDirectoriesInPath(newHrefFile);
@@ -194,8 +194,8 @@ namespace Alnodor.Scorm2CC
 		                fileHref = ioUtils.RemoveUrlParameterString(fileHref);
 
 		                // Get a file object for the source resource
-		                hrefFile = this.CombineWithinDirectory(scormPackageDirectory, fileHref);
-	                    newHrefFile = this.CombineWithinDirectory(commonCartridgeDirectory, fileHref);
+		                hrefFile = PackageConverterImpl.CombineWithinDirectory(scormPackageDirectory, fileHref);
+	                    newHrefFile = PackageConverterImpl.CombineWithinDirectory(commonCartridgeDirectory, fileHref);
 
 		                // Make directories that maybe need to be created.
 		                ioUtils.MakeDirectoriesInPath(newHrefFile);
@@ -213,18 +213,6 @@ namespace Alnodor.Scorm2CC
         private ScormVersion GetScormVersion(XmlElement manifest)
         {
             return scormUtils.GetScormVersion(manifest);
-        }
-
-        // Rejects names such as "../x" that resolve outside the directory.
-        private FileInfo CombineWithinDirectory(DirectoryInfo directory, string fileName)
-        {
-            FileInfo file = ioUtils.CombineDirectoryNameAndFileName(directory, fileName);
-            string basePath = directory.FullName.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            if (!file.FullName.StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
-            {
-                throw new Scorm2CCException("Resource file is outside the package directory: " + fileName);
-            }
-            return file;
         }
 
         private string RemoveUrlParameterString(string url)

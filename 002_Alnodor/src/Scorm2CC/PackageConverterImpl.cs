@@ -352,10 +352,10 @@ namespace Alnodor.Scorm2CC
         /// Rejects names such as "../x" that resolve outside the directory, throwing
         /// Scorm2CCException.
         /// </summary>
-        private FileInfo CombineWithinDirectory(DirectoryInfo directory,
+        internal static FileInfo CombineWithinDirectory(DirectoryInfo directory,
             string fileName)
         {
-            FileInfo file = ioUtils.CombineDirectoryNameAndFileName(
+            FileInfo file = new IOUtils().CombineDirectoryNameAndFileName(
                 directory, fileName);
             // The trailing separator stops a sibling directory like "pkg2" matching base "pkg";
             // comparison ignores case as Windows paths do.

@@ -369,7 +369,6 @@ namespace Alnodor.Scorm2CC
 		/// </summary>
 		private void DoWork(Object StateInfo)
 		{
-            conversionStatus = Scorm2ccStatus.Started;
 			OnConversionStart(new ConversionStartEventArgs());
 			try
 			{

@@ -295,8 +295,6 @@ namespace Alnodor.Scorm2CC
 		
 		private void DoWork(object StateInfo)
 		{
-			// Already Started by StartConversion.
-			conversionStatus = Scorm2ccStatus.Started;
 			OnConversionStart(new ConversionStartEventArgs());
 			
 			try {
