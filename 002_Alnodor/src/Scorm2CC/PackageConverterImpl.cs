@@ -25,7 +25,7 @@ namespace Alnodor.Scorm2CC
         /// Base progress value (0, then 10, then 90, then 100) shared across the calls of one
         /// conversion; the copy loop adds its own offset to it.
         /// </summary>
-        private int packageProgess;
+        private int packageProgress;
         private string packageStatus;
 
 		public PackageConverterImpl()
@@ -35,7 +35,7 @@ namespace Alnodor.Scorm2CC
             scormUtils = new ScormUtils();
             xmlUtils = new XmlUtils();
 
-            packageProgess = 0;
+            packageProgress = 0;
 		}
 
         public bool ContainsImsManifest(DirectoryInfo scormPackageDirectory, 
@@ -45,10 +45,10 @@ namespace Alnodor.Scorm2CC
 
             // The observer is optional; every progress report is skipped when it is null.
             if (observer != null) {
-                packageProgess = 10;
+                packageProgress = 10;
                 status = string.Format("Package {0} check manifest ...",
                     scormPackageDirectory.Name);
-                observer.Callback(packageProgess, status);
+                observer.Callback(packageProgress, status);
             }
 
             FileInfo ims = ioUtils.CombineDirectoryNameAndFileName(
@@ -79,10 +79,10 @@ namespace Alnodor.Scorm2CC
             string status;
 
             if (observer != null) {
-                packageProgess = 90;
+                packageProgress = 90;
                 status = string.Format("Package {0} transform ...",
                     scormPackageDirectory.Name);
-                observer.Callback(packageProgess, status);
+                observer.Callback(packageProgress, status);
             }
 
             FileInfo scormManifest = ioUtils.CombineDirectoryNameAndFileName(
@@ -111,10 +111,10 @@ namespace Alnodor.Scorm2CC
             }
 
             if (observer != null) {
-                packageProgess = 100;
+                packageProgress = 100;
                 status = string.Format("Package {0} converted.",
                     scormPackageDirectory.Name, scoVersion);
-                observer.Callback(packageProgess, status);
+                observer.Callback(packageProgress, status);
             }
         }
 
@@ -170,7 +170,7 @@ namespace Alnodor.Scorm2CC
 
             if (observer != null) {
                 status = string.Format("Reading {0} ...", wrapper.Name);
-                observer.Callback(packageProgess, status);
+                observer.Callback(packageProgress, status);
             }
 
             IHtml htmlElement = wrapperDoc.RootElement;
@@ -217,7 +217,7 @@ namespace Alnodor.Scorm2CC
                             (Convert.ToDecimal(i) / Convert.ToDecimal(scoresources.Length))
                         );
                         status = string.Format("Copy {0} ...", scoFile.Name);
-                        observer.Callback(packageProgess + progressCT, status);
+                        observer.Callback(packageProgress + progressCT, status);
                     }
 
                     File.Copy(scoFile.FullName, wrappedScoFile.FullName, true);
@@ -248,7 +248,7 @@ namespace Alnodor.Scorm2CC
                         if (observer != null) {
                             status = string.Format("Serialize {0} ...",
                                 wrappedScoFileName);
-                            observer.Callback(packageProgess, status);
+                            observer.Callback(packageProgress, status);
                         }
                         // The resource now launches the wrapper page instead of the SCO itself.
                         xmlUtils.SetAttributeValue(scoresources[i], "href",
@@ -282,7 +282,7 @@ namespace Alnodor.Scorm2CC
 
                     if (observer != null) {
                         status = string.Format("Copy {0} ...", scoFile.Name);
-                        observer.Callback(packageProgess, status);
+                        observer.Callback(packageProgress, status);
                     }
 
                     File.Copy(
@@ -329,7 +329,7 @@ namespace Alnodor.Scorm2CC
                     string status = string.Format("Copy {0} ...",
                         scoFile.Name);
 
-                    observer.Callback(packageProgess, status);
+                    observer.Callback(packageProgress, status);
                 }
 
                 File.Copy(scoFile.FullName, wrappedScoFile.FullName, true);

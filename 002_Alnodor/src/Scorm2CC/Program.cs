@@ -48,7 +48,7 @@ namespace Alnodor.Scorm2CC
 
 				Scorm2ccDefaults defaults = new Scorm2ccDefaults();
 				Alnodor.Util.ConsoleUtils utils = new Alnodor.Util.ConsoleUtils(args);
-				Alnodor.Util.IOUtils iOUtils = new Alnodor.Util.IOUtils();
+				Alnodor.Util.IOUtils ioUtils = new Alnodor.Util.IOUtils();
 
 				// Missing values fall back to Scorm2ccDefaults.
 				string stringInputDirectory = utils["in"];
@@ -68,9 +68,9 @@ namespace Alnodor.Scorm2CC
 				{
 					// One xsl argument yields both stylesheets, one with "1.2" put in and one with
 					// "2004".
-					string xslDirScorm1p2 = iOUtils.ReplaceParameter(xslPath, "1.2");
+					string xslDirScorm1p2 = ioUtils.ReplaceParameter(xslPath, "1.2");
 					xslFileForScorm1p2 = new FileInfo(xslDirScorm1p2);
-					string xslDirScorm2004 = iOUtils.ReplaceParameter(xslPath, "2004");
+					string xslDirScorm2004 = ioUtils.ReplaceParameter(xslPath, "2004");
 					xslFileForScorm2004 = new FileInfo(xslDirScorm2004);
 				}
 

@@ -86,7 +86,7 @@ namespace Alnodor.Util
 		/// </summary>
 		private void UnZipFile(IObserver observer, java.io.File zipFile, java.io.File targetFolder)
 		{
-			IOUtils iOUtils = new IOUtils();
+			IOUtils ioUtils = new IOUtils();
 			targetFolder.mkdirs();
 			java.io.BufferedInputStream bufferedInputStream = null;
 			java.io.BufferedOutputStream bufferedOutputStream = null;
@@ -113,11 +113,11 @@ namespace Alnodor.Util
 						string systemIndependentFileName = zipEntry.getName();
 						string canonicalTargetFolderPath = targetFolder.getCanonicalPath();
 						DirectoryInfo directoryInfo = new DirectoryInfo(canonicalTargetFolderPath);
-						FileInfo fileInfo = iOUtils.CombineDirectoryNameAndFileName(directoryInfo, systemIndependentFileName);
+						FileInfo fileInfo = ioUtils.CombineDirectoryNameAndFileName(directoryInfo, systemIndependentFileName);
 						// Entries that would resolve outside the target folder are skipped without
 						// error.
 						if(!IsInsideDirectory(fileInfo.FullName, canonicalTargetFolderPath)) continue;
-						iOUtils.MakeDirectoriesInPath(fileInfo);
+						ioUtils.MakeDirectoriesInPath(fileInfo);
 
 						java.io.File fileTarget = new java.io.File(fileInfo.FullName);
 						bufferedOutputStream = new java.io.BufferedOutputStream(new FileOutputStream(fileTarget), readBuffer);

@@ -20,7 +20,7 @@ namespace Alnodor.Scorm2CC.GUI
 		private System.Windows.Forms.PictureBox scorm2ccPictureBox;
 		private System.Windows.Forms.LinkLabel synetorLinkLabel;
 		private System.Windows.Forms.StatusStrip statusStrip1;
-		private System.Windows.Forms.ToolStripStatusLabel copyrigthStatusLabel;
+		private System.Windows.Forms.ToolStripStatusLabel copyrightStatusLabel;
 		private System.Windows.Forms.Button okButton;
 
 		public AboutDialog()
@@ -105,7 +105,7 @@ namespace Alnodor.Scorm2CC.GUI
 			this.alnodorPictureBox = new System.Windows.Forms.PictureBox();
 			this.scorm2ccPictureBox = new System.Windows.Forms.PictureBox();
 			this.statusStrip1 = new System.Windows.Forms.StatusStrip();
-			this.copyrigthStatusLabel = new System.Windows.Forms.ToolStripStatusLabel();
+			this.copyrightStatusLabel = new System.Windows.Forms.ToolStripStatusLabel();
 			this.okButton = new System.Windows.Forms.Button();
 			this.ccaGroupBox.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.ccaPictureBox)).BeginInit();
@@ -221,19 +221,19 @@ namespace Alnodor.Scorm2CC.GUI
 			// statusStrip1
 			// 
 			this.statusStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-				this.copyrigthStatusLabel});
+				this.copyrightStatusLabel});
 			this.statusStrip1.Location = new System.Drawing.Point(0, 328);
 			this.statusStrip1.Name = "statusStrip1";
 			this.statusStrip1.Size = new System.Drawing.Size(352, 22);
 			this.statusStrip1.TabIndex = 2;
 			this.statusStrip1.Text = "statusStrip1";
 			// 
-			// copyrigthStatusLabel
+			// copyrightStatusLabel
 			// 
-			this.copyrigthStatusLabel.BackColor = System.Drawing.Color.Transparent;
-			this.copyrigthStatusLabel.Name = "copyrigthStatusLabel";
-			this.copyrigthStatusLabel.Size = new System.Drawing.Size(161, 17);
-			this.copyrigthStatusLabel.Text = "Copyright Alnodor Ltd, UK 2008";
+			this.copyrightStatusLabel.BackColor = System.Drawing.Color.Transparent;
+			this.copyrightStatusLabel.Name = "copyrightStatusLabel";
+			this.copyrightStatusLabel.Size = new System.Drawing.Size(161, 17);
+			this.copyrightStatusLabel.Text = "Copyright Alnodor Ltd, UK 2008";
 			// 
 			// okButton
 			// 

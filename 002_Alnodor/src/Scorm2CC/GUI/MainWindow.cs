@@ -595,7 +595,7 @@ namespace Alnodor.Scorm2CC.GUI
 			return checkBox;
 		}
 
-		private void showWeclomeDailogMenuItem_Click(object sender, EventArgs e)
+		private void showWelcomeDialogMenuItem_Click(object sender, EventArgs e)
 		{
 			CheckBox checkBox = ShowWelcomeDialog();
 			checkBox.Enabled = false;
@@ -741,7 +741,7 @@ namespace Alnodor.Scorm2CC.GUI
 			// 
 			resources.ApplyResources(this.documentationToolStripMenuItem, "documentationToolStripMenuItem");
 			this.documentationToolStripMenuItem.Name = "documentationToolStripMenuItem";
-			this.documentationToolStripMenuItem.Click += new System.EventHandler(this.showWeclomeDailogMenuItem_Click);
+			this.documentationToolStripMenuItem.Click += new System.EventHandler(this.showWelcomeDialogMenuItem_Click);
 			// 
 			// aboutToolStripMenuItem
 			// 

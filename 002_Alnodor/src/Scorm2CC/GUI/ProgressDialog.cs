@@ -19,7 +19,7 @@ namespace Alnodor.Scorm2CC.GUI
       InitializeComponent();
     }
 
-    private void button1_Click(object sender, EventArgs e)
+    private void cancelButton_Click(object sender, EventArgs e)
     {
       // The dialog must be shown with a MainWindow as its owner, or this cast or the call fails.
       MainWindow mainWin = (MainWindow) Owner;
@@ -83,7 +83,7 @@ namespace Alnodor.Scorm2CC.GUI
       cancelButton.TabIndex = 1;
       cancelButton.Text = "Cancel";
       cancelButton.UseVisualStyleBackColor = true;
-      cancelButton.Click += new EventHandler(button1_Click);
+      cancelButton.Click += new EventHandler(cancelButton_Click);
 
       overallProgressBar.Location = new Point(12, 37);
       overallProgressBar.Name = "overallProgressBar";
