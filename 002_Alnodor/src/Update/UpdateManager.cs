@@ -30,16 +30,15 @@ namespace Alnodor.Update
                 TextReader reader = new StreamReader(file);
                 // Only the first line of the file is read, and it is taken as the remote version
                 // string.
-                string strSigned = reader.ReadLine();
+                string remoteVersion = reader.ReadLine();
                 reader.Close();
 
                 // The temporary copy is removed once read, so each check downloads the file again.
                 File.Delete(file);
 
-                string remoteVersion = strSigned;
                 // Compared part by part, so 1.0.0.10 is newer than 1.0.0.9; a line that is no
                 // version number throws FormatException.
-                Version remoteVersionNumber = new Version(strSigned);
+                Version remoteVersionNumber = new Version(remoteVersion);
 
                 Version version = Assembly.GetExecutingAssembly().GetName().Version;
                 // MinorRevision is the low 16 bits of Revision, so this string matches the remote
@@ -61,7 +60,7 @@ namespace Alnodor.Update
 
                 }
                 else {
-                    MessageBox.Show(String.Format("There are no upgrades currently available. You have the latest version of SCORM 2 CC."),
+                    MessageBox.Show("There are no upgrades currently available. You have the latest version of SCORM 2 CC.",
                            "No upgrade available",
                            MessageBoxButtons.OK,
                            MessageBoxIcon.Information);

@@ -88,7 +88,7 @@ namespace Alnodor.Util {
                 XmlNode node = nodeList[i];
                 if (node.NodeType == XmlNodeType.Element && node.LocalName.Equals(localElementName))
                 {
-                    arrayList.Add((XmlElement)node);
+                    arrayList.Add(node);
                 }
             }
             // Returns an empty array, never null, when nothing matches.

@@ -94,11 +94,11 @@ namespace Alnodor.Scorm2CC.GUI
 			InitializeComponent();
 
 			// The parameterless form takes its folders and stylesheets from Scorm2ccDefaults.
-			Scorm2ccDefaults Defaults = new Scorm2ccDefaults();
-			this.input = Defaults.Input;
-			this.output = Defaults.Output;
-			this.xslFileForScorm1p2 = Defaults.XslFileForScorm1p2;
-			this.xslFileForScorm2004 = Defaults.XslFileForScorm2004;
+			Scorm2ccDefaults defaults = new Scorm2ccDefaults();
+			this.input = defaults.Input;
+			this.output = defaults.Output;
+			this.xslFileForScorm1p2 = defaults.XslFileForScorm1p2;
+			this.xslFileForScorm2004 = defaults.XslFileForScorm2004;
 		}
 
 		/// <summary>
@@ -516,12 +516,11 @@ namespace Alnodor.Scorm2CC.GUI
 
 				File.Delete(tempFile);
 
-				string upgradeVersion = remoteVersion;
 				// Compared part by part, so 1.0.0.10 is newer than 1.0.0.9.
 				System.Version upgradeVersionNumber;
-				if (!System.Version.TryParse(upgradeVersion, out upgradeVersionNumber))
+				if (!System.Version.TryParse(remoteVersion, out upgradeVersionNumber))
 				{
-					MessageBox.Show(String.Format("Not a version number: {0}", upgradeVersion), "Check Updates Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					MessageBox.Show(String.Format("Not a version number: {0}", remoteVersion), "Check Updates Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return;
 				}
 
@@ -534,7 +533,7 @@ namespace Alnodor.Scorm2CC.GUI
 				if (localVersionNumber < upgradeVersionNumber) 
 				{
 					// offer the upgrade dialog to the user					
-					DialogResult dialogResult = MessageBox.Show(String.Format("Upgrade from version {0} to {1} is now available. Upgrade now?", localVersion, upgradeVersion), "Upgrade available", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+					DialogResult dialogResult = MessageBox.Show(String.Format("Upgrade from version {0} to {1} is now available. Upgrade now?", localVersion, remoteVersion), "Upgrade available", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 					switch (dialogResult) 
 					{
 						case DialogResult.Yes :
@@ -563,7 +562,7 @@ namespace Alnodor.Scorm2CC.GUI
 				else 
 				{
 					// here we just say there are no upgrades available
-					MessageBox.Show(String.Format("There are no upgrades currently available. You have the latest version of SCORM 2 CC.", new object[0]), "No upgrade available", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					MessageBox.Show("There are no upgrades currently available. You have the latest version of SCORM 2 CC.", "No upgrade available", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 			}
 		}
