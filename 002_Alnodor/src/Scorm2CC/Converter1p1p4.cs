@@ -150,7 +150,7 @@ namespace Alnodor.Scorm2CC
                     newHrefFile = ioUtils.CombineDirectoryNameAndFileName(commonCartridgeDirectory, resourceNewHref);
                     wrapper.Serialize(newHrefFile);
                         
-                    // Change the href attribute in the resource tagseth
+                    // Change the href attribute in the resource tagset
                     xmlUtils.SetAttributeValue(resourceElements[i], "href", resourceNewHref);
 
                     // Copy the other files (these should be in every package)

@@ -76,8 +76,8 @@ namespace Alnodor.Scorm2CC
 
 
 				System.Console.WriteLine(ui);
-				System.Console.WriteLine(ui + " " + ui.Equals("console") );
-				if(ui.Equals("console"))
+				System.Console.WriteLine(ui + " " + ui.Equals(ConsoleSupport.UI_TYPE_CONSOLE) );
+				if(ui.Equals(ConsoleSupport.UI_TYPE_CONSOLE))
 				{
 					RunConsoleUserInterface(input, output, xslFileForScorm1p2, xslFileForScorm2004);
 					return;

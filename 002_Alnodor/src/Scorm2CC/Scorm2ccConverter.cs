@@ -392,12 +392,12 @@ namespace Alnodor.Scorm2CC
 
                 // A missing appSettings key yields null, and that null is passed to the factory
                 // unchanged.
-                string zipUtilsImplementation = ConfigurationManager.AppSettings["zipUtilsImplementation"];
+                string zipUtilsImplementation = ConfigurationManager.AppSettings[PackageConverterFactory.ZIP_UTILS_IMPL_KEY];
                 OnConversionLog(new ConversionLogEventArgs(Level.Info, String.Format(
                         "Using IZipUtils implementation class name: {0}",
                         zipUtilsImplementation
                         ), null));
-                String packageConverterImplementation = ConfigurationManager.AppSettings["packageConverterImplementation"];
+                String packageConverterImplementation = ConfigurationManager.AppSettings[PackageConverterFactory.PACKAGE_CONVERTER_IMPL_KEY];
                 OnConversionLog(new ConversionLogEventArgs(Level.Info, String.Format(
                         "Using IPackageConverter implementation class name: {0}",
                         packageConverterImplementation

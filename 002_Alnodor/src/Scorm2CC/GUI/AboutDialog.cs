@@ -88,8 +88,8 @@ namespace Alnodor.Scorm2CC.GUI
 		}
 
 		/// <summary>
-		/// Logos load at run time from paths relative to the current working directory; a missing
-		/// file throws out of the constructor.
+		/// Logos load at run time from Resources/ beside the executable; a missing file throws out
+		/// of the constructor.
 		/// </summary>
 		private void InitializeComponent()
 		{
